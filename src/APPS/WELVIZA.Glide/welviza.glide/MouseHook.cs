@@ -1,0 +1,132 @@
+namespace Glide.Engine
+{
+    using System;
+    using System.Runtime.InteropServices;
+    using System.Threading;
+    using Glide.Core;
+
+    internal sealed class KeyboardHook : IDisposable
+    {
+        private const uint WM_QUIT = 0x0012u;
+        private const int WH_MOUSE_LL = 14;
+        private const int WM_MOUSEMOVE = 0x0200;
+        private readonly Func<NativeMethods.MSLLHOOKSTRUCT, bool> handler;
+        private readonly ManualResetEventSlim readyEvent = new ManualResetEventSlim(false);
+        private Thread thread;
+        private uint threadId;
+        private nint hookHandle = IntPtr.Zero;
+        private NativeMethods.HookProc hookProc;
+        private bool installed;
+        private int lastError;
+
+        public KeyboardHook(Func<NativeMethods.MSLLHOOKSTRUCT, bool> handler)
+        {
+            this.handler = handler;
+        }
+
+        public bool IsInstalled()
+        {
+            return this.installed;
+        }
+
+        public int LastError()
+        {
+            return this.lastError;
+        }
+
+        public bool Start()
+        {
+            if (this.thread != null)
+            {
+                return this.IsInstalled();
+            }
+
+            this.thread = new Thread(this.HookThreadProc)
+            {
+                IsBackground = true,
+                Name = @"MouseHook"
+            };
+            this.thread.SetApartmentState(ApartmentState.STA);
+            this.thread.Start();
+            if (!this.readyEvent.Wait(3000))
+            {
+                this.installed = false;
+                this.lastError = 0;
+            }
+            return this.IsInstalled();
+        }
+
+        private void HookThreadProc()
+        {
+            this.threadId = Glide.Core.NativeMethods.GetCurrentThreadId();
+            hookProc = HookCallback;
+            hookHandle = Glide.Core.NativeMethods.SetWindowsHookEx(WH_MOUSE_LL, hookProc,
+                Glide.Core.NativeMethods.GetModuleHandle(null), 0u);
+            this.installed = hookHandle != IntPtr.Zero;
+            this.lastError = Marshal.GetLastWin32Error();
+            readyEvent.Set();
+            if (!this.installed)
+            {
+                return;
+            }
+
+            try
+            {
+                NativeMethods.MSG msg;
+                while (global::Glide.Core.NativeMethods.GetMessage(out msg, IntPtr.Zero, 0, 0) > 0)
+                {
+                    global::Glide.Core.NativeMethods.TranslateMessage(ref msg);
+                    global::Glide.Core.NativeMethods.DispatchMessage(ref msg);
+                }
+            }
+            catch (Exception e)
+            {
+                Logger.LogError(@"MouseHook.Loop", e);
+            }
+            finally
+            {
+                if (hookHandle != IntPtr.Zero)
+                {
+                    global::Glide.Core.NativeMethods.UnhookWindowsHookEx(hookHandle);
+                    hookHandle = IntPtr.Zero;
+                }
+            }
+        }
+
+        private nint HookCallback(int code, nint wParam, nint lParam)
+        {
+            if (code >= 0 && wParam == WM_MOUSEMOVE)
+            {
+                try
+                {
+                    var data = (NativeMethods.MSLLHOOKSTRUCT)Marshal.PtrToStructure(lParam, typeof(NativeMethods.MSLLHOOKSTRUCT));
+                    if (this.handler(data))
+                    {
+                        return new nint(1);
+                    }
+                }
+                catch (Exception e)
+                {
+                    Logger.LogError(@"MouseHook.Callback", e);
+                }
+            }
+            return global::Glide.Core.NativeMethods.CallNextHookEx(hookHandle, code, wParam, lParam);
+        }
+
+        public void Dispose()
+        {
+            if (threadId != 0)
+            {
+                global::Glide.Core.NativeMethods.PostThreadMessage(threadId, WM_QUIT, IntPtr.Zero, IntPtr.Zero);
+                threadId = 0;
+            }
+            try
+            {
+                readyEvent.Dispose();
+            }
+            catch
+            {
+            }
+        }
+    }
+}
