@@ -153,7 +153,7 @@ namespace Glide.Engine
         private static void TestTrayMenu(CursorGuard guard, Action<string, bool, string> logResult, Action<string> logLine)
         {
             // Запоминаем положение курсора, чтобы вернуть его после теста.
-            Glide.Core.NativeMethods.C startPos;
+            Glide.Core.NativeMethods.POINT startPos;
             Glide.Core.NativeMethods.GetCursorPos(out startPos);
 
             bool ownsGuard = guard == null;
@@ -192,7 +192,7 @@ namespace Glide.Engine
                 try { watcher.Stop(); watcher.Dispose(); } catch { }
                 if (ownsGuard) activeGuard.Dispose();
                 else if (wasArmed) activeGuard.Armed = true;
-                Glide.Core.NativeMethods.MoveCursorAbsolute(startPos.A, startPos.a);
+                Glide.Core.NativeMethods.MoveCursorAbsolute(startPos.X, startPos.Y);
             }
         }
 
@@ -233,10 +233,10 @@ namespace Glide.Engine
                     info = ResourceStrings.StringResource194() + watcher.GetMenuCount() + (string.IsNullOrEmpty(error) ? ResourceStrings.StringResource172() : ResourceStrings.StringResource195() + error);
                     return false;
                 }
-                int primaryCount = result.PrimaryMenu.gm.Length;
-                int secondaryCount = result.SecondaryMenu.gm.Length;
-                bool ok = primaryCount >= 4 && secondaryCount >= 4 && result.PrimaryMenu.gm.All(item => Contains(result.PrimaryMenu.gl, item.A)) && result.SecondaryMenu.gl.hy >= result.PrimaryMenu.gl.ia - 8;
-                info = string.Format(ResourceStrings.StringResource196(), primaryCount, result.PrimaryMenu.gl, secondaryCount, result.SecondaryMenu.gl);
+                int primaryCount = result.PrimaryMenu.Items.Length;
+                int secondaryCount = result.SecondaryMenu.Items.Length;
+                bool ok = primaryCount >= 4 && secondaryCount >= 4 && result.PrimaryMenu.Items.All(item => Contains(result.PrimaryMenu.Bounds, item.Rect)) && result.SecondaryMenu.Bounds.Left >= result.PrimaryMenu.Bounds.Right - 8;
+                info = string.Format(ResourceStrings.StringResource196(), primaryCount, result.PrimaryMenu.Bounds, secondaryCount, result.SecondaryMenu.Bounds);
                 return ok;
             }
             finally
@@ -248,9 +248,9 @@ namespace Glide.Engine
             }
         }
 
-        private static bool Contains(NativeMethods.c outer, NativeMethods.c inner)
+        private static bool Contains(NativeMethods.RECT outer, NativeMethods.RECT inner)
         {
-            return inner.hy >= outer.hy - 2 && inner.ia <= outer.ia + 2 && inner.hz >= outer.hz - 2 && inner.ib <= outer.ib + 2;
+            return inner.Left >= outer.Left - 2 && inner.Right <= outer.Right + 2 && inner.Top >= outer.Top - 2 && inner.Bottom <= outer.Bottom + 2;
         }
 
         // Открывает меню, раскрывает подменю и проверяет, переживает ли оно диагональный путь курсора.
@@ -295,75 +295,75 @@ namespace Glide.Engine
             kept = false;
             info = ResourceStrings.StringResource172();
             Thread.Sleep(600);
-            List<NativeMethods.a> windows = NativeMethods.FindMenuWindows();
+            List<NativeMethods.MenuWindowInfo> windows = NativeMethods.FindMenuWindows();
             if (windows.Count == 0) { info = ResourceStrings.StringResource197(); return; }
-            NativeMethods.a topMenu = windows.OrderBy(w => w.hr.hy).First();
-            NativeMethods.c itemRect;
-            if (!NativeMethods.GetMenuItemRect(topMenu.A, menu, 2, out itemRect) || itemRect.A() <= 0)
+            NativeMethods.MenuWindowInfo topMenu = windows.OrderBy(w => w.Rect.Left).First();
+            NativeMethods.RECT itemRect;
+            if (!NativeMethods.GetMenuItemRect(topMenu.Handle, menu, 2, out itemRect) || itemRect.Width() <= 0)
             { info = ResourceStrings.StringResource198(); return; }
             HoverItem(menu, 2, false);
 
             windows = NativeMethods.FindMenuWindows();
-            NativeMethods.a subMenuWindow = windows
-                .Where(w => w.A != topMenu.A && w.hr.hy > topMenu.hr.hy + 10)
-                .OrderBy(w => w.hr.hy)
+            NativeMethods.MenuWindowInfo subMenuWindow = windows
+                .Where(w => w.Handle != topMenu.Handle && w.Rect.Left > topMenu.Rect.Left + 10)
+                .OrderBy(w => w.Rect.Left)
                 .FirstOrDefault();
-            if (subMenuWindow.A == IntPtr.Zero) { info = ResourceStrings.StringResource199(); return; }
+            if (subMenuWindow.Handle == IntPtr.Zero) { info = ResourceStrings.StringResource199(); return; }
 
             IntPtr subMenu = NativeMethods.GetSubMenu(menu, 2);
             int count = NativeMethods.GetMenuItemCount(subMenu);
-            NativeMethods.c lastRect;
-            if (count < 1 || !NativeMethods.GetMenuItemRect(subMenuWindow.A, subMenu, (uint)(count - 1), out lastRect))
+            NativeMethods.RECT lastRect;
+            if (count < 1 || !NativeMethods.GetMenuItemRect(subMenuWindow.Handle, subMenu, (uint)(count - 1), out lastRect))
             { info = ResourceStrings.StringResource200(); return; }
 
-            List<NativeMethods.C> path = BuildPath(itemRect.B(), itemRect.b(), lastRect.B(), lastRect.b());
-            foreach (NativeMethods.C point in path)
+            List<NativeMethods.POINT> path = BuildPath(itemRect.CenterX(), itemRect.CenterY(), lastRect.CenterX(), lastRect.CenterY());
+            foreach (NativeMethods.POINT point in path)
             {
-                MoveCursor(point.A, point.a);
+                MoveCursor(point.X, point.Y);
                 Thread.Sleep(25);
             }
             Thread.Sleep(250);
-            kept = NativeMethods.IsWindow(subMenuWindow.A) && NativeMethods.IsWindowVisible(subMenuWindow.A);
+            kept = NativeMethods.IsWindow(subMenuWindow.Handle) && NativeMethods.IsWindowVisible(subMenuWindow.Handle);
 
-            NativeMethods.C cursor;
+            NativeMethods.POINT cursor;
             NativeMethods.GetCursorPos(out cursor);
-            info = string.Format(ResourceStrings.StringResource201(), path.Count, cursor.A, cursor.a, lastRect, kept ? ResourceStrings.StringResource203() : ResourceStrings.StringResource202());
+            info = string.Format(ResourceStrings.StringResource201(), path.Count, cursor.X, cursor.Y, lastRect, kept ? ResourceStrings.StringResource203() : ResourceStrings.StringResource202());
             NativeMethods.CloseAllMenus();
         }
 
         private static void HoverItem(IntPtr menu, uint index, bool closeAfter)
         {
-            List<NativeMethods.a> windows = NativeMethods.FindMenuWindows();
+            List<NativeMethods.MenuWindowInfo> windows = NativeMethods.FindMenuWindows();
             if (windows.Count == 0) return;
-            NativeMethods.a topMenu = windows.OrderBy(w => w.hr.hy).First();
-            NativeMethods.c rect;
-            if (!NativeMethods.GetMenuItemRect(topMenu.A, menu, index, out rect) || rect.A() <= 0) return;
+            NativeMethods.MenuWindowInfo topMenu = windows.OrderBy(w => w.Rect.Left).First();
+            NativeMethods.RECT rect;
+            if (!NativeMethods.GetMenuItemRect(topMenu.Handle, menu, index, out rect) || rect.Width() <= 0) return;
 
-            MoveCursor(rect.B(), rect.b());
+            MoveCursor(rect.CenterX(), rect.CenterY());
             Thread.Sleep(120);
-            MoveCursor(rect.B() - 4, rect.b());
+            MoveCursor(rect.CenterX() - 4, rect.CenterY());
             Thread.Sleep(60);
-            MoveCursor(rect.B() + 4, rect.b());
+            MoveCursor(rect.CenterX() + 4, rect.CenterY());
             Thread.Sleep(60);
-            MoveCursor(rect.B(), rect.b());
+            MoveCursor(rect.CenterX(), rect.CenterY());
             Thread.Sleep(closeAfter ? 400 : 900);
             if (closeAfter) NativeMethods.CloseAllMenus();
         }
 
-        private static List<NativeMethods.C> BuildPath(int fromX, int fromY, int toX, int toY)
+        private static List<NativeMethods.POINT> BuildPath(int fromX, int fromY, int toX, int toY)
         {
             int dx = toX - fromX, dy = toY - fromY;
             int steps = Math.Max(2, (int)(Math.Sqrt((double)dx * dx + (double)dy * dy) / 8));
-            List<NativeMethods.C> points = new List<NativeMethods.C>(steps);
+            List<NativeMethods.POINT> points = new List<NativeMethods.POINT>(steps);
             for (int step = 1; step <= steps; step++)
-                points.Add(new NativeMethods.C(fromX + (dx * step) / steps, fromY + (dy * step) / steps));
+                points.Add(new NativeMethods.POINT(fromX + (dx * step) / steps, fromY + (dy * step) / steps));
             return points;
         }
 
         private static void MoveCursor(int x, int y)
         {
-            NativeMethods.E input = NativeMethods.BuildMove(x, y, UIntPtr.Zero);
-            NativeMethods.SendInput(1, new[] { input }, Marshal.SizeOf(typeof(NativeMethods.E)));
+            NativeMethods.INPUT input = NativeMethods.BuildMove(x, y, UIntPtr.Zero);
+            NativeMethods.SendInput(1, new[] { input }, Marshal.SizeOf(typeof(NativeMethods.INPUT)));
         }
 
         private static Form CreateOwnerForm()

@@ -37,7 +37,7 @@ namespace Glide
             {
                 Logger.LogError("dispatcher", args.Exception);
                 MessageBox.Show(
-                    Lang.FormatText("err.startframe", args.Exception.Message, Logger.LogFilePath()),
+                    Lang.FormatText("Err_Fatal", args.Exception.Message, Logger.LogFilePath()),
                     ResourceStrings.StringResource5(), MessageBoxButton.OK, MessageBoxImage.Error);
                 args.Handled = true;
             };
@@ -98,7 +98,7 @@ namespace Glide
 
                 if (!hookInstalled)
                 {
-                    MessageBox.Show(Lang.FormatText("err.hookblocked",
+                    MessageBox.Show(Lang.FormatText("Err_Hook",
                             Engine.GetLastError() ?? ResourceStrings.StringResource4()),
                         ResourceStrings.StringResource5(), MessageBoxButton.OK, MessageBoxImage.Warning);
                     ShowMainWindow();
@@ -112,14 +112,14 @@ namespace Glide
                     Config.TrayTipShown = true;
                     ConfigStore.Save(Config);
                     ShowMainWindow();
-                    Tray.ShowBalloon(Lang.Get("tray.balloon"));
+                    Tray.ShowBalloon(Lang.Get("Tray_FirstRun"));
                 }
             }
             catch (Exception ex)
             {
                 Logger.LogError("startup", ex);
                 MessageBox.Show(
-                    Lang.FormatText("err.startframe", ex.Message, Logger.LogFilePath()),
+                    Lang.FormatText("Err_Fatal", ex.Message, Logger.LogFilePath()),
                     ResourceStrings.StringResource5(), MessageBoxButton.OK, MessageBoxImage.Error);
                 Shutdown(1);
             }
@@ -166,7 +166,7 @@ namespace Glide
                 license.SetKind(LicenseState.Trial);
                 license.SetCode(5);
                 license.SetLabel("ls.store");
-                license.SetDetail(Lang.FormatText("lic.trial", 5));
+                license.SetDetail(Lang.FormatText("Lic_TrialLeft", 5));
             }
             License = license;
             if (Engine != null) Engine.Armed = Config.Enabled && CanGuide;
@@ -182,7 +182,7 @@ namespace Glide
             if (Config != null && Config.Enabled && CanGuide && !wasActive && Engine != null)
             {
                 Engine.Armed = true;
-                Tray?.ShowBalloon(Lang.Get("tray.balloon.lapsed"));
+                Tray?.ShowBalloon(Lang.Get("Lic_VerifiedAgain"));
             }
         }
 

@@ -72,8 +72,8 @@ namespace Glide.UI
             SwitchOn.IsChecked = cfg.Enabled;
             switch (cfg.StrengthValue)
             {
-                case GuideStrength.Light:  OptLight.IsChecked = true; break;
-                case GuideStrength.Strong: OptStrong.IsChecked = true; break;
+                case GuideStrength.Safe:   OptLight.IsChecked = true; break;
+                case GuideStrength.Gaming: OptStrong.IsChecked = true; break;
                 default:                   OptNormal.IsChecked = true; break;
             }
             TxtVersion.Text = Lang.FormatText("Main_Version", ProductVersion());
@@ -148,8 +148,8 @@ namespace Glide.UI
             if (lic == null) return Lang.Get("Main_SubTrialEnded");
             switch (lic.GetKind())
             {
-                case LicenseState.Revoked:    return Lang.Get("Main_SubInvalidLic");
-                case LicenseState.Unverified: return Lang.FormatText("Main_SubUnverified", 30);
+                case LicenseState.Invalid:    return Lang.Get("Main_SubInvalidLic");
+                case LicenseState.OfflineExpired: return Lang.FormatText("Main_SubUnverified", 30);
                 default:                      return Lang.Get("Main_SubTrialEnded");
             }
         }
@@ -314,9 +314,9 @@ namespace Glide.UI
         private void Strength_Changed(object sender, RoutedEventArgs e)
         {
             if (_loading) return;
-            if (OptLight.IsChecked == true) App.SetStrength(GuideStrength.Light);
-            else if (OptStrong.IsChecked == true) App.SetStrength(GuideStrength.Strong);
-            else App.SetStrength(GuideStrength.Normal);
+            if (OptLight.IsChecked == true) App.SetStrength(GuideStrength.Safe);
+            else if (OptStrong.IsChecked == true) App.SetStrength(GuideStrength.Gaming);
+            else App.SetStrength(GuideStrength.Medium);
         }
 
         private void BtnHide_Click(object sender, RoutedEventArgs e)

@@ -25,12 +25,12 @@ namespace Glide.Engine
 
         public bool IsStart()
         {
-            return GetKind() == LicenseState.Started;
+            return GetKind() == LicenseState.Licensed;
         }
 
         public bool IsActive()
         {
-            return GetKind() == LicenseState.Started || GetKind() == LicenseState.Running;
+            return GetKind() == LicenseState.Licensed || GetKind() == LicenseState.Trial;
         }
     }
 }

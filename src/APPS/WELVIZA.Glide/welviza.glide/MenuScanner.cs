@@ -7,6 +7,13 @@ namespace Glide.Engine
     using System.Threading;
     using Glide.Core;
 
+    internal struct MenuItemEntry
+    {
+        public Glide.Core.NativeMethods.RECT Rect;
+        public bool HasSubmenu;
+        public bool IsSeparator;
+    }
+
     internal sealed class MenuWindow
     {
         public nint WindowHandle;

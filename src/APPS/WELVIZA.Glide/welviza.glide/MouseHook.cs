@@ -102,7 +102,7 @@ namespace Glide.Engine
                     var data = (NativeMethods.MSLLHOOKSTRUCT)Marshal.PtrToStructure(lParam, typeof(NativeMethods.MSLLHOOKSTRUCT));
                     if (this.handler(data))
                     {
-                        return new nint(1);
+                        return (nint)1;
                     }
                 }
                 catch (Exception e)

@@ -53,13 +53,13 @@ namespace Glide.Engine
                 {
                     info.SetKind(LicenseState.TrialExpired);
                     info.SetCode(0);
-                    info.SetDetail(Glide.Localization.Lang.Get("license_expired"));
+                    info.SetDetail(Glide.Localization.Lang.Get("Lic_TrialEnded"));
                 }
                 else
                 {
                     info.SetKind(LicenseState.Trial);
                     info.SetCode(left);
-                    info.SetDetail(Glide.Localization.Lang.FormatText("license_remaining", new object[] { left }));
+                    info.SetDetail(Glide.Localization.Lang.FormatText("Lic_TrialLeft", new object[] { left }));
                 }
                 return info;
             }
@@ -67,7 +67,7 @@ namespace Glide.Engine
             if (!string.IsNullOrWhiteSpace(cfg.LicenseInvalidUtc))
             {
                 info.SetKind(LicenseState.Invalid);
-                info.SetDetail(Glide.Localization.Lang.Get("license_invalid_key"));
+                info.SetDetail(Glide.Localization.Lang.Get("Lic_Invalid"));
                 return info;
             }
 
@@ -76,14 +76,14 @@ namespace Glide.Engine
             {
                 info.SetKind(LicenseState.Licensed);
                 info.SetCode(int.MaxValue);
-                info.SetDetail(Glide.Localization.Lang.Get("license_unlimited"));
+                info.SetDetail(Glide.Localization.Lang.Get("Lic_Ok"));
                 return info;
             }
 
             if (DateTime.UtcNow > expireUtc.AddDays(ExpiryGraceDays))
             {
                 info.SetKind(LicenseState.OfflineExpired);
-                info.SetDetail(Glide.Localization.Lang.FormatText("license_offline_expired", new object[] { ExpiryGraceDays }));
+                info.SetDetail(Glide.Localization.Lang.FormatText("Lic_Unverified", new object[] { ExpiryGraceDays }));
                 return info;
             }
 
@@ -92,8 +92,8 @@ namespace Glide.Engine
             info.SetCode(daysLeft < 0 ? 0 : daysLeft);
             info.SetFlags((int)Math.Max(0, Math.Ceiling((expireUtc.AddDays(ExpiryGraceDays) - DateTime.UtcNow).TotalDays)));
             info.SetDetail(daysLeft >= 0
-                ? Glide.Localization.Lang.FormatText("license_valid_until", new object[] { FormatLocal(expireUtc), daysLeft })
-                : Glide.Localization.Lang.FormatText("license_offline_left", new object[] { info.GetFlags() }));
+                ? Glide.Localization.Lang.FormatText("Lic_ActiveUntil", new object[] { FormatLocal(expireUtc), daysLeft })
+                : Glide.Localization.Lang.FormatText("Lic_GraceLeft", new object[] { info.GetFlags() }));
             return info;
         }
 
@@ -103,12 +103,12 @@ namespace Glide.Engine
             var normalized = NormalizeKey(key);
             if (string.IsNullOrEmpty(normalized))
             {
-                message = Glide.Localization.Lang.Get("license_need_key");
+                message = Glide.Localization.Lang.Get("Lic_Empty");
                 return false;
             }
             if (!IsValidKeyFormat(normalized))
             {
-                message = Glide.Localization.Lang.Get("license_format_invalid");
+                message = Glide.Localization.Lang.Get("Lic_BadFormat");
                 return false;
             }
 
@@ -116,12 +116,12 @@ namespace Glide.Engine
             var resp = LicenseApi.Activate(cfg, normalized, fingerprint, cfg.LicenseEmail);
             if (resp.GetNetworkError())
             {
-                message = Glide.Localization.Lang.Get("license_no_internet");
+                message = Glide.Localization.Lang.Get("Lic_NetFail");
                 return false;
             }
             if (!resp.GetSuccess() || !resp.GetValid())
             {
-                message = TranslateServerError(resp.GetBody()) ?? Glide.Localization.Lang.Get("license_activation_failed");
+                message = TranslateServerError(resp.GetBody()) ?? Glide.Localization.Lang.Get("Lic_ActivateFail");
                 return false;
             }
 
@@ -132,7 +132,7 @@ namespace Glide.Engine
             cfg.LicenseInvalidUtc = null;
             ConfigStore.Save(cfg);
 
-            message = Glide.Localization.Lang.Get("license_activated");
+            message = Glide.Localization.Lang.Get("Lic_Activated");
             return true;
         }
 
@@ -141,7 +141,7 @@ namespace Glide.Engine
             message = null;
             if (string.IsNullOrWhiteSpace(cfg.LicenseKey))
             {
-                message = Glide.Localization.Lang.Get("license_no_key");
+                message = Glide.Localization.Lang.Get("Lic_NoOnlineKey");
                 return false;
             }
 
@@ -149,12 +149,12 @@ namespace Glide.Engine
             var resp = LicenseApi.Refresh(cfg, cfg.LicenseKey, fingerprint, cfg.LicenseEmail);
             if (resp.GetNetworkError())
             {
-                message = Glide.Localization.Lang.Get("license_no_internet");
+                message = Glide.Localization.Lang.Get("Lic_NetFail");
                 return false;
             }
             if (!resp.GetSuccess() || !resp.GetValid())
             {
-                message = TranslateServerError(resp.GetBody()) ?? Glide.Localization.Lang.Get("license_deactivate_failed");
+                message = TranslateServerError(resp.GetBody()) ?? Glide.Localization.Lang.Get("Lic_ReleaseFail");
                 return false;
             }
 
@@ -164,7 +164,7 @@ namespace Glide.Engine
             cfg.LicenseInvalidUtc = null;
             ConfigStore.Save(cfg);
 
-            message = Glide.Localization.Lang.Get("license_removed");
+            message = Glide.Localization.Lang.Get("Lic_Released");
             return true;
         }
 
@@ -173,7 +173,7 @@ namespace Glide.Engine
             message = null;
             if (string.IsNullOrWhiteSpace(cfg.LicenseKey))
             {
-                message = Glide.Localization.Lang.Get("license_no_key");
+                message = Glide.Localization.Lang.Get("Lic_NoOnlineKey");
                 return false;
             }
 
@@ -181,7 +181,7 @@ namespace Glide.Engine
             var resp = LicenseApi.Check(cfg, cfg.LicenseKey, fingerprint);
             if (resp.GetNetworkError())
             {
-                message = Glide.Localization.Lang.Get("license_no_internet");
+                message = Glide.Localization.Lang.Get("Lic_NetFail");
                 return false;
             }
             if (!resp.GetSuccess() || !resp.GetRestricted())
@@ -192,7 +192,7 @@ namespace Glide.Engine
                     cfg.LicenseInvalidUtc = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture);
                     ConfigStore.Save(cfg);
                 }
-                message = denial ?? Glide.Localization.Lang.Get("license_invalid_key");
+                message = denial ?? Glide.Localization.Lang.Get("Lic_Invalid");
                 return false;
             }
 
@@ -200,7 +200,7 @@ namespace Glide.Engine
             cfg.LicenseLastCheckUtc = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture);
             cfg.LicenseInvalidUtc = null;
             ConfigStore.Save(cfg);
-            message = Glide.Localization.Lang.Get("license_valid");
+            message = Glide.Localization.Lang.Get("Lic_VerifiedAgain");
             return true;
         }
 
@@ -332,27 +332,27 @@ namespace Glide.Engine
             var lower = raw.ToLowerInvariant();
             if (lower.Contains("license_invalid"))
             {
-                return Glide.Localization.Lang.Get("license_invalid_key");
+                return Glide.Localization.Lang.Get("Lic_KeyNotFound");
             }
             if (lower.Contains("license_revoked"))
             {
-                return Glide.Localization.Lang.Get("license_revoked");
+                return Glide.Localization.Lang.Get("Lic_KeyRevoked");
             }
             if (lower.Contains("license_expired"))
             {
-                return Glide.Localization.Lang.Get("license_expired");
+                return Glide.Localization.Lang.Get("Lic_KeyExpired");
             }
             if (lower.Contains("license_disabled"))
             {
-                return Glide.Localization.Lang.Get("license_disabled");
+                return Glide.Localization.Lang.Get("Lic_Invalid");
             }
             if (lower.Contains("license_device_mismatch"))
             {
-                return Glide.Localization.Lang.Get("license_device_mismatch");
+                return Glide.Localization.Lang.Get("Lic_NoOnlineKey");
             }
             if (lower.Contains("license_limit"))
             {
-                return Glide.Localization.Lang.Get("license_device_limit");
+                return Glide.Localization.Lang.Get("Lic_Limit");
             }
             if (lower.Contains(global::Resources.ResourceStrings.StringResource103()))
             {
@@ -360,7 +360,7 @@ namespace Glide.Engine
             }
             if (lower.Contains("site_error") || lower.Contains("license_lookup_failed"))
             {
-                return Glide.Localization.Lang.Get("license_server_error");
+                return Glide.Localization.Lang.Get("Lic_ServerError");
             }
             return raw;
         }

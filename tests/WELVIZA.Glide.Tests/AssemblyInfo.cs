@@ -1,0 +1,4 @@
+using Xunit;
+
+// The tests share the process's environment, the registry, Lang and the Windows stand-in.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
