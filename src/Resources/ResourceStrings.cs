@@ -21,7 +21,7 @@ namespace Resources
         public static string StringResource27() { return ".tmp"; }
         public static string StringResource28() { return "GLIDE_DEBUG"; }
         public static string StringResource29() { return "1"; }
-        public static string StringResource30() { return "Mouse hook not installed, error "; }
+        public static string StringResource30() { return "SetWindowsHookEx: "; }
         public static string StringResource31() { return "Guide started, strength "; }
         public static string StringResource32() { return "Guide stopped"; }
         public static string StringResource33() { return "pass: candidate="; }
