@@ -171,8 +171,8 @@ intptr_t SetWindowsHookExW(int32_t idHook, HOOKPROC proc, intptr_t module, uint3
 /* Moves still queued for the hook's thread pass as if it had let them through. */
 int32_t UnhookWindowsHookEx(intptr_t handle)
 {
-    if (handle < 1 || handle > hookCount) return 0;
     pthread_mutex_lock(&lock);
+    if (handle < 1 || handle > hookCount) { pthread_mutex_unlock(&lock); return 0; }
     struct hook *h = &hooks[handle - 1];
     h->live = 0;
     int kept = 0;
