@@ -105,7 +105,7 @@ namespace Glide.Engine
 
             bool success = failed == 0;
             string summary = (success ? Lang.Get(ResourceStrings.StringResource169()) : Lang.Get(ResourceStrings.StringResource168())) + ResourceStrings.StringResource46() + passed + ResourceStrings.StringResource161() + (passed + failed) + (success ? ResourceStrings.StringResource172() : ResourceStrings.StringResource170() + failed + ResourceStrings.StringResource171());
-            SetReportPath(summary);
+            SetReportBody(summary);
 
             StringBuilder report = new StringBuilder();
             report.AppendLine(ResourceStrings.StringResource173() + DateTime.Now.ToString(ResourceStrings.StringResource124()));
@@ -126,7 +126,7 @@ namespace Glide.Engine
             {
                 Logger.LogError(ResourceStrings.StringResource176(), ex);
             }
-            SetReportBody(reportFile);
+            SetReportPath(reportFile);
 
             if (toConsole)
             {
@@ -191,7 +191,7 @@ namespace Glide.Engine
             {
                 try { watcher.Stop(); watcher.Dispose(); } catch { }
                 if (ownsGuard) activeGuard.Dispose();
-                else if (wasArmed) activeGuard.Armed = true;
+                else activeGuard.Armed = wasArmed;
                 Glide.Core.NativeMethods.MoveCursorAbsolute(startPos.X, startPos.Y);
             }
         }
@@ -214,7 +214,7 @@ namespace Glide.Engine
                         HoverItem(menu, 2, false);
                         snapshot = watcher.Snapshot();
                     }
-                    catch { }
+                    catch (Exception ex) { error = ex.GetType().Name + ResourceStrings.StringResource122() + ex.Message; }
                     finally { NativeMethods.CloseAllMenus(); }
                 })
                 { IsBackground = true };

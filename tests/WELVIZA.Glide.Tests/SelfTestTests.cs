@@ -21,8 +21,9 @@ namespace Glide.Tests
                 Assert.Contains("Menu test skipped: no screen", report);
                 Assert.DoesNotContain("[FAIL]", report);
                 Assert.Equal(data.Path, Environment.GetEnvironmentVariable(ResourceStrings.StringResource20()));
-                Assert.Equal(data.Path, Path.GetDirectoryName(DiagnosticRunner.ReportBody()));
-                Assert.Equal(report, File.ReadAllText(DiagnosticRunner.ReportBody()));
+                Assert.Equal(data.Path, Path.GetDirectoryName(DiagnosticRunner.ReportPath()));
+                Assert.Equal(report, File.ReadAllText(DiagnosticRunner.ReportPath()));
+                Assert.Contains(DiagnosticRunner.ReportBody() + Environment.NewLine, report);
             }
         }
     }

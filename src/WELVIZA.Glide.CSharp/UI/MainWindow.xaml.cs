@@ -338,7 +338,7 @@ namespace Glide.UI
                 DiagnosticRunner.RunDiagnostics(false, null);
                 Dispatcher.BeginInvoke(new Action(delegate
                 {
-                    MessageBox.Show(this, Lang.FormatText("Test_Done", DiagnosticRunner.ReportPath(), DiagnosticRunner.ReportBody()),
+                    MessageBox.Show(this, Lang.FormatText("Test_Done", DiagnosticRunner.ReportBody(), DiagnosticRunner.ReportPath()),
                         Lang.Get("Test_Title"), MessageBoxButton.OK, MessageBoxImage.Information);
                     RefreshState();
                 }));

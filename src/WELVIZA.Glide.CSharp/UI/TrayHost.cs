@@ -94,7 +94,8 @@ namespace Glide.UI
 
         public void Dispose()
         {
-            try { _icon.Visible = false; _icon.Dispose(); }
+            ContextMenuStrip menu = _icon.ContextMenuStrip;
+            try { _icon.Visible = false; _icon.Dispose(); _toggleItem.Font.Dispose(); menu.Font.Dispose(); menu.Dispose(); }
             catch { }
         }
     }

@@ -82,6 +82,7 @@ namespace Glide.Engine
         public void Stop()
         {
             this.running = false;
+            this.thread?.Join();
             this.current = MenuSnapshot.Empty;
         }
 
