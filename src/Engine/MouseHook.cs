@@ -5,7 +5,7 @@ namespace Glide.Engine
     using System.Threading;
     using Glide.Core;
 
-    internal sealed class KeyboardHook : IDisposable
+    internal sealed class MouseHook : IDisposable
     {
         private const uint WM_QUIT = 0x0012u;
         private const int WH_MOUSE_LL = 14;
@@ -19,7 +19,7 @@ namespace Glide.Engine
         private bool installed;
         private int lastError;
 
-        public KeyboardHook(Func<NativeMethods.MSLLHOOKSTRUCT, bool> handler)
+        public MouseHook(Func<NativeMethods.MSLLHOOKSTRUCT, bool> handler)
         {
             this.handler = handler;
         }
