@@ -27,7 +27,7 @@ namespace Glide
         internal static CursorGuard Engine { get; private set; }
         internal static TrayHost Tray { get; private set; }
         internal static MainWindow Window { get; private set; }
-        internal static MouseHookEvent License { get; private set; }
+        internal static LicenseStatus License { get; private set; }
         internal static bool CanGuide => License != null && License.IsActive();
         internal static bool DemoMode { get; private set; }
 
@@ -49,9 +49,9 @@ namespace Glide
             {
                 base.OnStartup(e);
 
-                bool uninstall = HasFlag(e.Args, ResourceStrings.StringResource0());
+                bool selfTest = HasFlag(e.Args, ResourceStrings.StringResource0());
                 string capture = ArgValue(e.Args, ResourceStrings.StringResource1());
-                if (uninstall || !string.IsNullOrEmpty(capture)) ConfigStore.SetSaveSuspended(true);
+                if (selfTest || !string.IsNullOrEmpty(capture)) ConfigStore.SetSaveSuspended(true);
                 DemoMode = !string.IsNullOrEmpty(capture);
 
                 Config = ConfigStore.Load();
@@ -65,7 +65,7 @@ namespace Glide
                 Lang.Initialize(Config.Language);
                 ApplyUiCulture();
 
-                if (uninstall)
+                if (selfTest)
                 {
                     DiagnosticRunner.RunDiagnostics(true, null);
                     Shutdown(0);
@@ -155,14 +155,14 @@ namespace Glide
         internal static void RefreshLicense()
         {
             if (Config == null) return;
-            MouseHookEvent license;
+            LicenseStatus license;
             if (!DemoMode)
             {
                 license = LicenseManager.GetLicenseStatus(Config);
             }
             else
             {
-                license = new MouseHookEvent();
+                license = new LicenseStatus();
                 license.SetKind(LicenseState.Trial);
                 license.SetCode(5);
                 license.SetLabel("ls.store");

@@ -23,9 +23,9 @@ namespace Glide.Engine
 
         private static string cachedMachineId;
 
-        public static MouseHookEvent GetLicenseStatus(AppConfig cfg)
+        public static LicenseStatus GetLicenseStatus(AppConfig cfg)
         {
-            var info = new MouseHookEvent();
+            var info = new LicenseStatus();
             info.SetLabel(GetMachineId());
 
             if (cfg == null)

@@ -1,6 +1,6 @@
 namespace Glide.Engine
 {
-    public sealed class MouseHookEvent
+    public sealed class LicenseStatus
     {
         private LicenseState _kind;
         private int _code;
@@ -23,7 +23,7 @@ namespace Glide.Engine
         public string GetDetail() { return _detail; }
         public void SetDetail(string value) { _detail = value; }
 
-        public bool IsStart()
+        public bool IsLicensed()
         {
             return GetKind() == LicenseState.Licensed;
         }

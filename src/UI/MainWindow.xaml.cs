@@ -111,7 +111,7 @@ namespace Glide.UI
         public void RefreshState()
         {
             AppConfig cfg = App.Config;
-            MouseHookEvent lic = App.License;
+            LicenseStatus lic = App.License;
             bool canGuide = App.CanGuide;
             bool guiding = cfg.Enabled && canGuide;
 
@@ -143,7 +143,7 @@ namespace Glide.UI
             }
         }
 
-        private static string BlockedReason(MouseHookEvent lic)
+        private static string BlockedReason(LicenseStatus lic)
         {
             if (lic == null) return Lang.Get("Main_SubTrialEnded");
             switch (lic.GetKind())
@@ -154,11 +154,11 @@ namespace Glide.UI
             }
         }
 
-        private void RefreshLicenseBadge(MouseHookEvent lic)
+        private void RefreshLicenseBadge(LicenseStatus lic)
         {
             if (lic == null) return;
             string text, hex, bg, border, hint;
-            if (lic.IsStart()) { text = Lang.Get("Main_BadgePro"); hex = "#4F46E5"; bg = "#EEF2FF"; border = "#C7D2FE"; hint = Lang.Get("Main_BadgeHintPro"); }
+            if (lic.IsLicensed()) { text = Lang.Get("Main_BadgePro"); hex = "#4F46E5"; bg = "#EEF2FF"; border = "#C7D2FE"; hint = Lang.Get("Main_BadgeHintPro"); }
             else if (lic.GetKind() == LicenseState.Trial) { text = Lang.FormatText("Main_BadgeTrial", lic.GetCode()); hex = "#4F46E5"; bg = "#EEF2FF"; border = "#C7D2FE"; hint = Lang.Get("Main_BadgeHintTrial"); }
             else { text = Lang.Get("Main_BadgeBlocked"); hex = "#B54708"; bg = "#FFFAEB"; border = "#FEDF89"; hint = Lang.Get("Main_BadgeHintBlocked"); }
             LicenseText.Text = text;
@@ -180,12 +180,12 @@ namespace Glide.UI
             ShowLicenseSection();
         }
 
-        private void RefreshLicenseSection(MouseHookEvent lic)
+        private void RefreshLicenseSection(LicenseStatus lic)
         {
             if (lic == null) return;
             TxtLicenseState.Text = lic.GetDetail() ?? string.Empty;
             bool activated = !string.IsNullOrWhiteSpace(App.Config.LicenseKey);
-            bool pro = lic.IsStart();
+            bool pro = lic.IsLicensed();
             KeyBox.IsEnabled = !_licBusy && !activated;   // license code: locked once activated
             EmailBox.IsEnabled = !_licBusy && !activated;  // activation email: locked once activated
             BtnActivate.Visibility = activated ? Visibility.Collapsed : Visibility.Visible;

@@ -36,7 +36,7 @@ namespace Glide.Tests
             using (new DataFolder())
             {
                 Lang.Initialize("de-DE");
-                MouseHookEvent status = LicenseManager.GetLicenseStatus(new AppConfig { TrialDaysUsed = 3 });
+                LicenseStatus status = LicenseManager.GetLicenseStatus(new AppConfig { TrialDaysUsed = 3 });
                 Assert.Equal("Test: 4 Tage übrig", status.GetDetail());
 
                 Lang.Initialize("ja-JP");

@@ -41,7 +41,7 @@ namespace Glide.Tests
         [Fact]
         public void NewInstallGetsASevenDayTrialThatMayGuide()
         {
-            MouseHookEvent status = LicenseManager.GetLicenseStatus(new AppConfig());
+            LicenseStatus status = LicenseManager.GetLicenseStatus(new AppConfig());
 
             Assert.Equal(LicenseState.Trial, status.GetKind());
             Assert.Equal(7, status.GetCode());
@@ -52,7 +52,7 @@ namespace Glide.Tests
         public void TrialEndsAfterSevenDays()
         {
             DataFolder.SetTrialStart(DateTime.UtcNow.AddDays(-7.1));
-            MouseHookEvent status = LicenseManager.GetLicenseStatus(new AppConfig());
+            LicenseStatus status = LicenseManager.GetLicenseStatus(new AppConfig());
 
             Assert.Equal(LicenseState.TrialExpired, status.GetKind());
             Assert.False(status.IsActive());
@@ -80,7 +80,7 @@ namespace Glide.Tests
             if (expiredDaysAgo.HasValue) config.LicenseExpireUtc = Ago(expiredDaysAgo.Value);
             if (invalid) config.LicenseInvalidUtc = Ago(1);
 
-            MouseHookEvent status = LicenseManager.GetLicenseStatus(config);
+            LicenseStatus status = LicenseManager.GetLicenseStatus(config);
 
             Assert.Equal(kind, status.GetKind());
             Assert.Equal(daysLeft, status.GetCode());
