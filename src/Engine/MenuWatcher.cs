@@ -9,7 +9,7 @@ namespace Glide.Engine
 
     internal struct MenuItemEntry
     {
-        public Glide.Core.NativeMethods.RECT Rect;
+        public NativeMethods.RECT Rect;
         public bool HasSubmenu;
         public bool IsSeparator;
     }
@@ -18,7 +18,7 @@ namespace Glide.Engine
     {
         public nint WindowHandle;
         public nint MenuHandle;
-        public Glide.Core.NativeMethods.RECT Bounds;
+        public NativeMethods.RECT Bounds;
         public MenuItemEntry[] Items;
     }
 
@@ -181,13 +181,13 @@ namespace Glide.Engine
 
         private static MenuWindow ReadMenu(NativeMethods.MenuWindowInfo window)
         {
-            var hMenu = global::Glide.Core.NativeMethods.GetMenuHandle(window.Handle);
+            var hMenu = NativeMethods.GetMenuHandle(window.Handle);
             if (hMenu == IntPtr.Zero)
             {
                 return null;
             }
 
-            var count = global::Glide.Core.NativeMethods.GetMenuItemCount(hMenu);
+            var count = NativeMethods.GetMenuItemCount(hMenu);
             if (count <= 0)
             {
                 return null;
@@ -200,7 +200,7 @@ namespace Glide.Engine
             var items = new List<MenuItemEntry>(count);
             for (uint i = 0; i < (uint)count; i++)
             {
-                if (!global::Glide.Core.NativeMethods.GetMenuItemRect(window.Handle, hMenu, i, out var rect))
+                if (!NativeMethods.GetMenuItemRect(window.Handle, hMenu, i, out var rect))
                 {
                     continue;
                 }
@@ -210,7 +210,7 @@ namespace Glide.Engine
                 }
                 bool hasSubmenu;
                 bool isSeparator;
-                global::Glide.Core.NativeMethods.GetItemFlags(hMenu, i, out hasSubmenu, out isSeparator);
+                NativeMethods.GetItemFlags(hMenu, i, out hasSubmenu, out isSeparator);
                 items.Add(new MenuItemEntry { Rect = rect, HasSubmenu = hasSubmenu, IsSeparator = isSeparator });
             }
 

@@ -58,10 +58,10 @@ namespace Glide.Engine
 
         private void HookThreadProc()
         {
-            this.threadId = Glide.Core.NativeMethods.GetCurrentThreadId();
+            this.threadId = NativeMethods.GetCurrentThreadId();
             hookProc = HookCallback;
-            hookHandle = Glide.Core.NativeMethods.SetWindowsHookEx(WH_MOUSE_LL, hookProc,
-                Glide.Core.NativeMethods.GetModuleHandle(null), 0u);
+            hookHandle = NativeMethods.SetWindowsHookEx(WH_MOUSE_LL, hookProc,
+                NativeMethods.GetModuleHandle(null), 0u);
             this.installed = hookHandle != IntPtr.Zero;
             this.lastError = Marshal.GetLastWin32Error();
             readyEvent.Set();
@@ -73,10 +73,10 @@ namespace Glide.Engine
             try
             {
                 NativeMethods.MSG msg;
-                while (global::Glide.Core.NativeMethods.GetMessage(out msg, IntPtr.Zero, 0, 0) > 0)
+                while (NativeMethods.GetMessage(out msg, IntPtr.Zero, 0, 0) > 0)
                 {
-                    global::Glide.Core.NativeMethods.TranslateMessage(ref msg);
-                    global::Glide.Core.NativeMethods.DispatchMessage(ref msg);
+                    NativeMethods.TranslateMessage(ref msg);
+                    NativeMethods.DispatchMessage(ref msg);
                 }
             }
             catch (Exception e)
@@ -87,7 +87,7 @@ namespace Glide.Engine
             {
                 if (hookHandle != IntPtr.Zero)
                 {
-                    global::Glide.Core.NativeMethods.UnhookWindowsHookEx(hookHandle);
+                    NativeMethods.UnhookWindowsHookEx(hookHandle);
                     hookHandle = IntPtr.Zero;
                 }
             }
@@ -110,14 +110,14 @@ namespace Glide.Engine
                     Logger.LogError(@"MouseHook.Callback", e);
                 }
             }
-            return global::Glide.Core.NativeMethods.CallNextHookEx(hookHandle, code, wParam, lParam);
+            return NativeMethods.CallNextHookEx(hookHandle, code, wParam, lParam);
         }
 
         public void Dispose()
         {
             if (threadId != 0)
             {
-                global::Glide.Core.NativeMethods.PostThreadMessage(threadId, WM_QUIT, IntPtr.Zero, IntPtr.Zero);
+                NativeMethods.PostThreadMessage(threadId, WM_QUIT, IntPtr.Zero, IntPtr.Zero);
                 threadId = 0;
             }
             try
