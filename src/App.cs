@@ -200,7 +200,7 @@ namespace Glide
             {
                 try
                 {
-                    LicenseManager.CheckLicenseOnline(Config, 24);
+                    LicenseManager.CheckLicenseOnline(Config, LicenseManager.RevalidateIntervalHours);
                 }
                 catch (Exception ex) { Logger.LogError("license.refresh", ex); }
                 Dispatcher.BeginInvoke(new Action(RefreshLicense));

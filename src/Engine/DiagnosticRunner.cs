@@ -30,9 +30,8 @@ namespace Glide.Engine
         public static string ReportBody() => reportBody;
         private static void SetReportBody(string value) => reportBody = value;
 
-        public static string RunDiagnostics(bool verbose, CursorGuard guard = null)
+        public static string RunDiagnostics(bool toConsole, CursorGuard guard = null)
         {
-            bool toConsole = verbose;
             if (toConsole) ConsoleHost.EnsureConsole();
 
             List<string> lines = new List<string>();
@@ -59,9 +58,9 @@ namespace Glide.Engine
             string preference = Lang.Preference;
             try {
                 // Конфигурация: валидна, переживает запись/чтение без потерь.
-                Glide.Core.AppConfig written = new Glide.Core.AppConfig { Enabled = false, Strength = 2, Language = ResourceStrings.StringResource136(), Rescues = 7, TrayTipShown = true, TrialDaysUsed = 3, LicenseKey = ResourceStrings.StringResource137(), LicenseEmail = ResourceStrings.StringResource138() };
+                AppConfig written = new AppConfig { Enabled = false, Strength = 2, Language = ResourceStrings.StringResource136(), Rescues = 7, TrayTipShown = true, TrialDaysUsed = 3, LicenseKey = ResourceStrings.StringResource137(), LicenseEmail = ResourceStrings.StringResource138() };
                 bool saved = ConfigStore.Save(written);
-                Glide.Core.AppConfig loaded = ConfigStore.Load();
+                AppConfig loaded = ConfigStore.Load();
                 bool configOk = saved && loaded != null && loaded.Enabled == written.Enabled && loaded.Strength == written.Strength
                             && loaded.Language == written.Language && loaded.Rescues == written.Rescues && loaded.TrialDaysUsed == written.TrialDaysUsed
                             && loaded.LicenseKey == written.LicenseKey && loaded.LicenseEmail == written.LicenseEmail;
@@ -137,7 +136,7 @@ namespace Glide.Engine
             return report.ToString();
         }
 
-        private static string DescribeConfig(Glide.Core.AppConfig config)
+        private static string DescribeConfig(AppConfig config)
         {
             if (config == null) return ResourceStrings.StringResource132();
             return string.Format(ResourceStrings.StringResource180(), config.Enabled, config.Strength, config.Language, config.Rescues);
@@ -146,15 +145,15 @@ namespace Glide.Engine
         // Для полноценного открытия меню нужен доступный экран.
         private static bool HasScreen()
         {
-            try { return Glide.Core.NativeMethods.GetSystemMetrics(0) > 0; }
+            try { return NativeMethods.GetSystemMetrics(0) > 0; }
             catch { return false; }
         }
 
         private static void TestTrayMenu(CursorGuard guard, Action<string, bool, string> logResult, Action<string> logLine)
         {
             // Запоминаем положение курсора, чтобы вернуть его после теста.
-            Glide.Core.NativeMethods.POINT startPos;
-            Glide.Core.NativeMethods.GetCursorPos(out startPos);
+            NativeMethods.POINT startPos;
+            NativeMethods.GetCursorPos(out startPos);
 
             bool ownsGuard = guard == null;
             bool wasArmed = false;
@@ -192,7 +191,7 @@ namespace Glide.Engine
                 try { watcher.Stop(); watcher.Dispose(); } catch { }
                 if (ownsGuard) activeGuard.Dispose();
                 else activeGuard.Armed = wasArmed;
-                Glide.Core.NativeMethods.MoveCursorAbsolute(startPos.X, startPos.Y);
+                NativeMethods.MoveCursorAbsolute(startPos.X, startPos.Y);
             }
         }
 
@@ -320,7 +319,7 @@ namespace Glide.Engine
             foreach (NativeMethods.POINT point in path)
             {
                 MoveCursor(point.X, point.Y);
-                Thread.Sleep(25);
+                Thread.Sleep(StepDelayMs);
             }
             Thread.Sleep(250);
             kept = NativeMethods.IsWindow(subMenuWindow.Handle) && NativeMethods.IsWindowVisible(subMenuWindow.Handle);
@@ -353,7 +352,7 @@ namespace Glide.Engine
         private static List<NativeMethods.POINT> BuildPath(int fromX, int fromY, int toX, int toY)
         {
             int dx = toX - fromX, dy = toY - fromY;
-            int steps = Math.Max(2, (int)(Math.Sqrt((double)dx * dx + (double)dy * dy) / 8));
+            int steps = Math.Max(2, (int)(Math.Sqrt((double)dx * dx + (double)dy * dy) / StepLength));
             List<NativeMethods.POINT> points = new List<NativeMethods.POINT>(steps);
             for (int step = 1; step <= steps; step++)
                 points.Add(new NativeMethods.POINT(fromX + (dx * step) / steps, fromY + (dy * step) / steps));
@@ -392,7 +391,7 @@ namespace Glide.Engine
             NativeMethods.AppendMenu(subMenu, 0u, new UIntPtr(2002), ResourceStrings.StringResource207());
             NativeMethods.AppendMenu(subMenu, 0u, new UIntPtr(2003), ResourceStrings.StringResource208());
             NativeMethods.AppendMenu(subMenu, 0u, new UIntPtr(2004), ResourceStrings.StringResource209());
-            NativeMethods.AppendMenu(menu, 0x10u, new UIntPtr((ulong)subMenu.ToInt64()), ResourceStrings.StringResource210());
+            NativeMethods.AppendMenu(menu, NativeMethods.MF_POPUP, new UIntPtr((ulong)subMenu.ToInt64()), ResourceStrings.StringResource210());
             NativeMethods.AppendMenu(menu, 0u, new UIntPtr(1004), ResourceStrings.StringResource211());
             return menu;
         }

@@ -149,7 +149,7 @@ namespace Glide.UI
             switch (lic.GetKind())
             {
                 case LicenseState.Invalid:    return Lang.Get("Main_SubInvalidLic");
-                case LicenseState.OfflineExpired: return Lang.FormatText("Main_SubUnverified", 30);
+                case LicenseState.OfflineExpired: return Lang.FormatText("Main_SubUnverified", LicenseManager.ExpiryGraceDays);
                 default:                      return Lang.Get("Main_SubTrialEnded");
             }
         }
