@@ -16,7 +16,7 @@ namespace Glide.Engine
         [DllImport("kernel32.dll")]
         private static extern bool AttachConsole(int dwProcessId);
 
-        // Подключает консоль родительского процесса, а если её нет — создаёт новую; вывод идёт в UTF-8.
+        // Attaches the parent process's console, or creates a new one if there is none; output goes out in UTF-8.
         public static void EnsureConsole()
         {
             if (attached) return;

@@ -1,5 +1,5 @@
 // -----------------------------------------------------------------------
-// Автотесты: сохранение конфигурации, полнота локализации и поведение вложенных меню.
+// Self-tests: saving the settings, complete translations and the behaviour of cascading menus.
 // -----------------------------------------------------------------------
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,7 @@ namespace Glide.Engine
             };
             Action<string> logLine = (text) => { lines.Add(ResourceStrings.StringResource223() + text); if (toConsole) Console.WriteLine(ResourceStrings.StringResource223() + text); };
 
-            // Изолируем файл конфигурации от пользовательских данных:
+            // Keep the settings file apart from the user's data:
             string savedDataDir = Environment.GetEnvironmentVariable(ResourceStrings.StringResource20());
             string tempRoot = Path.GetTempPath();
             string testFolder = ResourceStrings.StringResource134();
@@ -54,10 +54,10 @@ namespace Glide.Engine
             bool saveSuspended = ConfigStore.GetSaveSuspended();
             ConfigStore.SetSaveSuspended(false);
 
-            // Текущий язык запоминаем, чтобы вернуть его после проверки словарей.
+            // Remember the current language, to put it back after the dictionaries are checked.
             string preference = Lang.Preference;
             try {
-                // Конфигурация: валидна, переживает запись/чтение без потерь.
+                // Settings: valid, and a write and read lose nothing.
                 AppConfig written = new AppConfig { Enabled = false, Strength = 2, Language = ResourceStrings.StringResource136(), Rescues = 7, TrayTipShown = true, TrialDaysUsed = 3, LicenseKey = ResourceStrings.StringResource137(), LicenseEmail = ResourceStrings.StringResource138() };
                 bool saved = ConfigStore.Save(written);
                 AppConfig loaded = ConfigStore.Load();
@@ -66,7 +66,7 @@ namespace Glide.Engine
                             && loaded.LicenseKey == written.LicenseKey && loaded.LicenseEmail == written.LicenseEmail;
                 logResult(ResourceStrings.StringResource139(), configOk, configOk ? null : ResourceStrings.StringResource140() + (saved ? ResourceStrings.StringResource142() : ResourceStrings.StringResource141()) + ResourceStrings.StringResource143() + DescribeConfig(loaded));
 
-                // Локализация: все языки содержат полный набор ключей (нет ни пустых, ни «сырых» ключей).
+                // Localization: every language holds the full set of keys (none empty, none shown as the raw key).
                 string[] keys = new[] { ResourceStrings.StringResource144(), ResourceStrings.StringResource145(), ResourceStrings.StringResource146(), ResourceStrings.StringResource147(), ResourceStrings.StringResource148(), ResourceStrings.StringResource149(), ResourceStrings.StringResource150(), ResourceStrings.StringResource151(), ResourceStrings.StringResource152(), ResourceStrings.StringResource153(), ResourceStrings.StringResource154(), ResourceStrings.StringResource10(), ResourceStrings.StringResource155() };
                 string[] languages = new[] { ResourceStrings.StringResource156(), ResourceStrings.StringResource157(), ResourceStrings.StringResource158(), ResourceStrings.StringResource136(), ResourceStrings.StringResource159(), ResourceStrings.StringResource160() };
                 List<string> missing = new List<string>();
@@ -80,7 +80,7 @@ namespace Glide.Engine
                     }
                 }
                 logResult(ResourceStrings.StringResource162(), missing.Count == 0, missing.Count == 0 ? null : ResourceStrings.StringResource163() + string.Join(ResourceStrings.StringResource164(), missing.Take(6).ToArray()));
-                // Возвращаем исходный язык.
+                // Put the original language back.
                 Lang.Initialize(preference);
 
                 if (!HasScreen()) logLine(ResourceStrings.StringResource165());
@@ -96,7 +96,7 @@ namespace Glide.Engine
             }
             finally
             {
-                // Восстанавливаем каталог данных, режим сохранения и язык.
+                // Put back the data folder, the save mode and the language.
                 Environment.SetEnvironmentVariable(ResourceStrings.StringResource20(), savedDataDir);
                 ConfigStore.SetSaveSuspended(saveSuspended);
                 Lang.Initialize(preference);
@@ -142,7 +142,7 @@ namespace Glide.Engine
             return string.Format(ResourceStrings.StringResource180(), config.Enabled, config.Strength, config.Language, config.Rescues);
         }
 
-        // Для полноценного открытия меню нужен доступный экран.
+        // Opening a real menu needs a screen.
         private static bool HasScreen()
         {
             try { return NativeMethods.GetSystemMetrics(0) > 0; }
@@ -151,7 +151,7 @@ namespace Glide.Engine
 
         private static void TestTrayMenu(CursorGuard guard, Action<string, bool, string> logResult, Action<string> logLine)
         {
-            // Запоминаем положение курсора, чтобы вернуть его после теста.
+            // Remember where the cursor is, to put it back after the test.
             NativeMethods.POINT startPos;
             NativeMethods.GetCursorPos(out startPos);
 
@@ -252,7 +252,7 @@ namespace Glide.Engine
             return inner.Left >= outer.Left - 2 && inner.Right <= outer.Right + 2 && inner.Top >= outer.Top - 2 && inner.Bottom <= outer.Bottom + 2;
         }
 
-        // Открывает меню, раскрывает подменю и проверяет, переживает ли оно диагональный путь курсора.
+        // Opens the menu and its submenu, and checks whether the submenu survives a diagonal cursor path.
         private static bool TestSubmenuTransition(out string info)
         {
             info = ResourceStrings.StringResource172();

@@ -68,7 +68,7 @@ namespace Glide.Localization
             Add("Test_Fail", "未通过", "Failed", "不合格", "Fehlgeschlagen", "Échoué", "Fallido");
             Add("Test_Done", "自检完成。\n\n{0}\n\n报告：{1}", "Self-test finished.\n\n{0}\n\nReport: {1}", "セルフテスト完了。\n\n{0}\n\nレポート：{1}", "Selbsttest beendet.\n\n{0}\n\nBericht: {1}", "Auto-test terminé.\n\n{0}\n\nRapport : {1}", "Prueba terminada.\n\n{0}\n\nInforme: {1}");
 
-            // ── 授权
+            // ── License
             Add("Main_License", "授权", "License", "ライセンス", "Lizenz", "Licence", "Licencia");
             Add("Main_BadgeTrial", "试用 · 剩 {0} 天", "Trial · {0} days left", "試用 · 残り {0} 日", "Test · {0} Tage", "Essai · {0} j", "Prueba · {0} días");
             Add("Main_BadgePro", "已激活", "Activated", "認証済み", "Aktiviert", "Activée", "Activada");

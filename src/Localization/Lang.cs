@@ -5,7 +5,7 @@ using System.Globalization;
 namespace Glide.Localization
 {
     /// <summary>
-    /// 界面语言表。缺键时先回退到英文，再回退到中文，都没有才返回键名。
+    /// The UI language tables. A missing key falls back to English, then to Chinese; only when neither has it is the key itself returned.
     /// </summary>
     public static partial class Lang
     {
@@ -49,11 +49,11 @@ namespace Glide.Localization
         public static string Current => _current;
         public static string Preference => _preference;
 
-        /// <summary>系统界面语言，决定「自动」究竟给你什么。</summary>
+        /// <summary>The system UI language, which decides what "Auto" gives.</summary>
         public static string Detect() => _system;
 
         /// <summary>
-        /// 中文和日文用全角冒号，其余语言用半角。
+        /// Chinese and Japanese use the full-width colon, the other languages the half-width one.
         /// </summary>
         public static bool UseWideColon =>
             string.Equals(_current, Chinese, StringComparison.OrdinalIgnoreCase)
@@ -114,7 +114,7 @@ namespace Glide.Localization
             if (Table().TryGetValue(key, out v)) return v;
             if (En.TryGetValue(key, out v)) return v;
             if (Zh.TryGetValue(key, out v)) return v;
-            return key;                   // 都没有就亮出键名，回归里一眼看得出来
+            return key;                   // none has it: show the key, so a regression is plain to see
         }
 
         public static string FormatText(string key, params object[] args)
