@@ -18,7 +18,7 @@ namespace Glide.Tests
             StandIn.StubSetDesktop(1920, 1080);
             StandIn.StubClearMenus();
             IntPtr menu = StandIn.StubAddMenu(100, 100, 300, 300);
-            for (int row = 0; row < 10; row++) StandIn.StubAddMenuRow(menu, 20, row == 2 ? StandIn.MF_POPUP : 0);
+            for (int row = 0; row < 10; row++) StandIn.StubAddMenuRow(menu, 20, row == 2 ? NativeMethods.MF_POPUP : 0);
             IntPtr submenu = StandIn.StubAddMenu(300, 140, 500, 300);
             for (int row = 0; row < 8; row++) StandIn.StubAddMenuRow(submenu, 20, 0);
             _guard.AddStalledHandler(() => _stalls++);
